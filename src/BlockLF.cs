@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class BlockLF : BlockInfo {
+	public BlockLF()
+	{
+		N = 1;
+		points = new Hex[]{ new Hex (0, 0, 0), 
+								new Hex (0, 1, -1),
+								new Hex (-1, 0, 1), 
+								new Hex (0, -1, 1)
+							};
+		
+		RandomRotation ();
+	}
+}
