@@ -116,7 +116,7 @@ public class BoardHex : MonoBehaviour {
       } // r
     } // q
     highlightedTiles.Clear();
-    BlockRandomDataHex.RandomShapeColors();
+    HexBlockRandomData.RandomShapeColors();
     bombGenerateCount = 0;
   }
 

@@ -75,7 +75,7 @@ public class GameControllerHex : MonoBehaviour {
 		} else {
 			ratioAdmob = 0.1f;
 		}
-		BlockRandomDataHex.RandomShapeColors();
+		HexBlockRandomData.RandomShapeColors();
 
 		gameData = GameData.getSharedGamedata();
 		gameState = GameController.GameState.Playing;

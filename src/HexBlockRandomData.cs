@@ -32,5 +32,9 @@ public class HexBlockRandomData  {
     b.shapeIndex = Random.Range(0, nShape);
     return b;
   }
+
+  public static void RandomShapeColors() {
+    BlockRandomData.RandomShapeColors();
+  }
 	
 }

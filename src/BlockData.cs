@@ -1,0 +1,5 @@
+[System.Serializable]
+public class BlockData {
+	public int[,] matrix;
+	public int shapeIndex;
+}

@@ -1,0 +1,6 @@
+[System.Serializable]
+public class BlockDataHex {
+	public int N;
+	public Hex[] points;
+	public int shapeIndex;
+}

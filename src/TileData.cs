@@ -1,0 +1,5 @@
+[System.Serializable]
+public class TileData {
+	public int shapeIndex;
+	public int bombCount;
+}
