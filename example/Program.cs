@@ -7,57 +7,70 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 
-static class Program
+public static class Host
 {
-    static bool isHex;
-    static GameController.GameMode mode;
+    public static bool isHex;
+    public static GameController.GameMode mode;
+    static readonly string[] modes = { "classic", "rotate", "bomb", "hard" };
 
     static int Main(string[] args)
     {
-        string[] modes = { "classic", "rotate", "bomb", "hard" };
         if (args.Length < 2 || (args[0] != "square" && args[0] != "hex") || !modes.Contains(args[1]))
         {
             Console.WriteLine("usage: <square|hex> <classic|rotate|bomb|hard> [seed]");
             return 2;
         }
-        isHex = args[0] == "hex";
-        mode = new[] { GameController.GameMode.Classic, GameController.GameMode.CanRotate, GameController.GameMode.Bomb, GameController.GameMode.Hard }[Array.IndexOf(modes, args[1])];
         if (args.Length > 2) UnityEngine.Random.InitState(int.Parse(args[2]));
-        GameController.gameMode = mode;
-        GameControllerHex.gameMode = mode;
-        GameScene.Build(isHex);
-        Settle();
-
+        Start(args[0] == "hex", args[1]);
         string line;
         while (!Application.isQuitRequested && (line = Console.ReadLine()) != null)
         {
-            string[] w = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-            if (w.Length == 0) continue;
+            if (line.Trim().Length == 0) continue;
             Console.WriteLine("> " + line);
-            switch (w[0])
-            {
-                case "drag": Drag(int.Parse(w[1]), Cell(int.Parse(w[2]), int.Parse(w[3]))); break;
-                case "hat": Drag(int.Parse(w[1]), Field<GameObject>("hatBounds").transform.position); break;
-                case "rotate": Press("Rotate" + w[1]); break;
-                case "press": Press(w[1]); break;
-                case "wait": Frames(float.Parse(w[1])); break;
-                case "back":
-                    if (!CanvasExitGame.shareInstance) UnityEngine.Object.Instantiate(Resources.Load("Prefab/CanvasExitGame"));
-                    break;
-                case "pause": Engine.SendToAll("OnApplicationPause", true); break;
-                case "resume": Engine.SendToAll("OnApplicationPause", false); break;
-                case "show": Show(); break;
-                case "quit": Application.Quit(); break;
-                default: Console.WriteLine("commands: drag B X Y, hat B, rotate B, press NAME, wait S, back, pause, resume, show, quit"); break;
-            }
-            Settle();
+            Console.Write(Run(line));
         }
         Engine.SendToAll("OnApplicationQuit");
         return 0;
     }
 
-    static MonoBehaviour Controller => isHex ? GameControllerHex.sharedGameController : GameController.sharedGameController;
-    static T Field<T>(string name) => (T)Controller.GetType().GetField(name).GetValue(Controller);
+    /// <summary>Sets the board and the mode, builds the scene through the game's start and runs it.</summary>
+    public static void Start(bool hex, string modeName)
+    {
+        isHex = hex;
+        mode = new[] { GameController.GameMode.Classic, GameController.GameMode.CanRotate, GameController.GameMode.Bomb, GameController.GameMode.Hard }[Array.IndexOf(modes, modeName)];
+        GameController.gameMode = mode;
+        GameControllerHex.gameMode = mode;
+        GameScene.Build(isHex);
+        Settle();
+    }
+
+    /// <summary>Carries out one command, runs frames until its animations have ended, and returns what it prints.</summary>
+    public static string Run(string line)
+    {
+        string[] w = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        string output = "";
+        switch (w[0])
+        {
+            case "drag": output = Drag(int.Parse(w[1]), Cell(int.Parse(w[2]), int.Parse(w[3]))); break;
+            case "hat": output = Drag(int.Parse(w[1]), Field<GameObject>("hatBounds").transform.position); break;
+            case "rotate": output = Press("Rotate" + w[1]); break;
+            case "press": output = Press(w[1]); break;
+            case "wait": Frames(float.Parse(w[1])); break;
+            case "back":
+                if (!CanvasExitGame.shareInstance) UnityEngine.Object.Instantiate(Resources.Load("Prefab/CanvasExitGame"));
+                break;
+            case "pause": Engine.SendToAll("OnApplicationPause", true); break;
+            case "resume": Engine.SendToAll("OnApplicationPause", false); break;
+            case "show": output = Show(); break;
+            case "quit": Application.Quit(); break;
+            default: output = "commands: drag B X Y, hat B, rotate B, press NAME, wait S, back, pause, resume, show, quit\n"; break;
+        }
+        Settle();
+        return output;
+    }
+
+    public static MonoBehaviour Controller => isHex ? GameControllerHex.sharedGameController : GameController.sharedGameController;
+    public static T Field<T>(string name) => (T)Controller.GetType().GetField(name).GetValue(Controller);
 
     static void Frames(float seconds)
     {
@@ -79,7 +92,7 @@ static class Program
     }
 
     /// <summary>The offered blocks by their place under the board, left to right (null where used).</summary>
-    static GameObject[] Slots()
+    public static GameObject[] Slots()
     {
         var slots = new GameObject[3];
         GameObject list = Field<GameObject>("blockList");
@@ -109,10 +122,10 @@ static class Program
     /// A finger takes block B, moves it once, then corrects its move so that the block's anchor
     /// (square: its top-left tile; hex: its centre; on the hat: its position) is on the target, and lifts.
     /// </summary>
-    static void Drag(int slot, Vector3 target)
+    static string Drag(int slot, Vector3 target)
     {
         GameObject block = Slots()[slot];
-        if (!block) { Console.WriteLine("no block there"); return; }
+        if (!block) return "no block there\n";
         Camera cam = Camera.main;
         Vector3 start = cam.WorldToScreenPoint(block.transform.position);
         Touch(TouchPhase.Began, start);
@@ -123,53 +136,58 @@ static class Program
         Vector3 end = cam.WorldToScreenPoint(cam.ScreenToWorldPoint(start) + target - anchor);
         Touch(TouchPhase.Moved, end);
         Touch(TouchPhase.Ended, end);
+        return "";
     }
 
-    static void Press(string name)
+    static string Press(string name)
     {
         Button button = UnityEngine.Object.FindObjectsOfType<Button>().LastOrDefault(b => b.name == name && b.enabled);
-        if (button) button.onClick.Invoke();
-        else Console.WriteLine("no button " + name);
+        if (!button) return "no button " + name + "\n";
+        button.onClick.Invoke();
+        return "";
     }
 
-    static void Show()
+    static string Show()
     {
+        var o = new System.Text.StringBuilder();
         object state = isHex ? GameControllerHex.gameState : GameController.gameState;
-        Console.WriteLine($"{(isHex ? "hex" : "square")} {mode} {state}  score {Field<Text>("textPointsScored").text}  best {Field<Text>("textBestScore").text}  hats {Field<Text>("textNumMagicHat").text}");
+        o.AppendLine($"{(isHex ? "hex" : "square")} {mode} {state}  score {Field<Text>("textPointsScored").text}  best {Field<Text>("textBestScore").text}  hats {Field<Text>("textNumMagicHat").text}  skin {ThemeModeController.currentSkin.name}");
         if (isHex)
         {
             GameObject[,] fill = Field<GameObject>("board").GetComponent<BoardHex>().hexMatrixFill;
-            Console.Write(HexGrid(4, h => Mark(Utilities.GetHexMatrixValue(fill, 4, h))));
+            o.Append(HexGrid(4, h => Mark(Utilities.GetHexMatrixValue(fill, 4, h))));
         }
         else
         {
             GameObject[,] fill = Field<GameObject>("board").GetComponent<Board>().matrixFill;
             for (int j = 0; j < Board.matrixHeight; j++)
-                Console.WriteLine(string.Concat(Enumerable.Range(0, Board.matrixWidth).Select(i => Mark(fill[i, j]) + " ")));
+                o.AppendLine(string.Concat(Enumerable.Range(0, Board.matrixWidth).Select(i => Mark(fill[i, j]) + " ")));
         }
         GameObject[] slots = Slots();
         for (int s = 0; s < 3; s++)
         {
-            Console.WriteLine($"block {s}:" + (slots[s] ? "" : " (used)"));
+            bool hint = slots[s] && slots[s].GetComponents<iTween>().Any(t => t.loops);
+            o.AppendLine($"block {s}:" + (slots[s] ? "" : " (used)") + (hint ? " (hint)" : ""));
             if (!slots[s]) continue;
             if (isHex)
             {
                 BlockInfo info = slots[s].GetComponent<BlockHex>().blockInfo;
-                Console.Write(HexGrid(info.N, h => info.points.Contains(h) ? '#' : '.'));
+                o.Append(HexGrid(info.N, h => info.points.Contains(h) ? '#' : '.'));
             }
             else
             {
                 int[,] m = slots[s].GetComponent<Block>().renderMatrix;
                 for (int y = 0; y < m.GetLength(1); y++)
-                    Console.WriteLine("  " + string.Concat(Enumerable.Range(0, m.GetLength(0)).Select(x => m[x, y] > 0 ? "# " : ". ")));
+                    o.AppendLine("  " + string.Concat(Enumerable.Range(0, m.GetLength(0)).Select(x => m[x, y] > 0 ? "# " : ". ")));
             }
         }
         foreach (CanvasGame canvas in UnityEngine.Object.FindObjectsOfType<CanvasGame>())
         {
-            Console.WriteLine($"[{canvas.name.Replace("(Clone)", "")}]");
-            foreach (Text t in canvas.GetComponentsInChildren<Text>()) Console.WriteLine("  " + t.text);
-            foreach (Button b in canvas.GetComponentsInChildren<Button>()) Console.WriteLine("  (" + b.name + ")");
+            o.AppendLine($"[{canvas.name}]");
+            foreach (Text t in canvas.GetComponentsInChildren<Text>()) o.AppendLine("  " + t.text);
+            foreach (Button b in canvas.GetComponentsInChildren<Button>()) o.AppendLine("  (" + b.name + ")");
         }
+        return o.ToString();
     }
 
     /// <summary>'.' empty, '#' filled, or the count of a bomb.</summary>
