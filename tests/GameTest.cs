@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -41,5 +42,12 @@ public abstract class GameTest : IDisposable
     protected static GameData Data => GameData.getSharedGamedata();
     protected static ProgressData Progress => ProgressData.getSharedProgressData();
     protected static GameController.GameState State => Host.isHex ? GameControllerHex.gameState : GameController.gameState;
+    /// <summary>What `show` prints, but for the order of the offered blocks, which a resumed list lays out anew.</summary>
+    protected static string Screen()
+    {
+        string[] parts = Run("show").Split("block ");
+        return parts[0] + string.Join("|", parts.Skip(1).Select(p => p.Substring(1)).OrderBy(p => p));
+    }
+
     protected static T Screen<T>() where T : CanvasGame => UnityEngine.Object.FindObjectOfType<T>();
 }

@@ -126,7 +126,7 @@ public class SquareTests : GameTest
     }
 
     [Fact]
-    public void GameOverKeepsTheBestClearsTheSaveAndPlayAgainStartsAnew()
+    public void GameOverKeepsTheBestAndClearsTheSaveSoTheNextRunStartsAnew()
     {
         // Only the dot fits; it clears the first row and column, and then no 3x3 square fits
         char[][] board = Full.Select(r => r.ToCharArray()).ToArray();
@@ -134,15 +134,29 @@ public class SquareTests : GameTest
         Resume("classic", board.Select(r => new string(r)).ToArray(), Dot, Square3, Square3);
         Run("drag 0 0 0");
         Assert.Equal(GameController.GameState.GameOver, State);
-        Assert.Equal(31, Data.bestScoredClassic[1]);
-        Assert.Null(SaveLoadProgress.LoadGame().progressClassic[1]);
-        string screen = Run("show");
-        Assert.Contains("[CanvasGameOver]\n  Game Over\n  31\n  31\n  (PlayAgain)", screen);
-        Run("press PlayAgain");
-        Assert.Equal(GameController.GameState.Playing, State);
+        Assert.Contains("[CanvasGameOver]\n  Game Over\n  31\n  31\n  (PlayAgain)", Run("show"));
+
+        NextRun();
+        Host.Start(false, "classic");
         Assert.DoesNotContain('#', Board);
         Assert.Equal(("0", "31"), (Text("textPointsScored"), Text("textBestScore")));
-        Assert.Null(Screen<CanvasGameOver>());
+    }
+
+    [Fact]
+    public void NextRunResumesTheBoardTheBlocksTheScoreAndTheBombs()
+    {
+        Resume("bomb", new[] { "7#" }, Shape("##"), Dot, Shape("###"));
+        Run("drag 0 0 5");
+        Run("hat 2");
+        string before = Screen();
+        Assert.Contains("score 2  best 0  hats 2", before);
+        Assert.Equal('6', before.Split('\n')[1][0]);
+
+        Engine.SendToAll("OnApplicationQuit");
+        NextRun();
+        Host.Start(false, "bomb");
+        Assert.Equal(before, Screen());
+        Assert.Equal(1, TheBoard.bombGenerateCount);
     }
 
     [Fact]
@@ -233,5 +247,46 @@ public class SquareTests : GameTest
         Run("press Skin");
         Assert.NotSame(before, ThemeModeController.currentSkin);
         Assert.Equal(ThemeModeController.currentSkin.GetBgrColor(), TheBoard.matrix[3, 3].GetComponent<SpriteRenderer>().color);
+    }
+
+    [Fact]
+    public void BombCountsDownTurnsRedAndExplodesIntoGameOver()
+    {
+        Resume("bomb", new[] { "4" }, Dot, Dot, Dot);
+        Tile bomb = TheBoard.matrixFill[0, 0].GetComponent<Tile>();
+        Run("drag 0 5 5");
+        Assert.Equal('3', Board[0]);
+        GameObject warning = bomb.transform.Find("Bomb 1(Clone)/BombWarning").gameObject;
+        Assert.True(warning.activeSelf);
+        Assert.Equal(Color.red, bomb.GetComponentsInChildren<UnityEngine.UI.Text>()[0].color);
+        Run("drag 1 6 5");
+        Run("drag 2 7 5");
+        Run("drag 0 1 1");
+        Assert.Equal(GameController.GameState.GameOver, State);
+        Assert.Contains("A bomb exploded!", Run("show"));
+        Assert.False(Field<Canvas>("bombCanvas").gameObject.activeSelf);
+        Run("press PlayAgain");
+        Assert.True(Field<Canvas>("bombCanvas").gameObject.activeSelf);
+        Assert.Equal(GameController.GameState.Playing, State);
+        Assert.DoesNotContain('#', Board);
+    }
+
+    [Fact]
+    public void ClearedBombScoresTenForEachCountLeft()
+    {
+        Resume("bomb", new[] { "5########." }, Dot, Dot, Dot);
+        Run("drag 0 9 0");
+        Assert.Equal("61", Text("textPointsScored"));
+        Assert.Equal(GameController.GameState.Playing, State);
+    }
+
+    [Fact]
+    public void FifthBlockPutsABombOfNineOnAFilledTile()
+    {
+        Resume("bomb", new[] { "###" }, Dot, Dot, Dot);
+        TheBoard.bombGenerateCount = 4;
+        Run("drag 0 5 5");
+        Assert.Equal(1, Board.Count(c => c == '9'));
+        Assert.Equal(4, Board.Count(c => c == '#' || c == '9'));
     }
 }
