@@ -257,7 +257,7 @@ public class BoardHex : MonoBehaviour {
       int N2 = N + blockObj.blockInfo.N / 2;
       for (int q = -N2; q <= N2; q++) {
         int r1 = Mathf.Max(-N2, -q-N2);
-        int r2 = Mathf.Min(N, -q+N2);
+        int r2 = Mathf.Min(N2, -q+N2);
         for (int r = r1; r <= r2; r++) {
           int s = -q-r;
           // check block if fits the cell
