@@ -63,6 +63,7 @@ public class GameScene {
 		hatPosition.transform.parent = magicHat.transform;
 		GameObject magicWandParent = new GameObject ("MagicWandParent");
 		magicWandParent.transform.parent = magicHat.transform;
+		new GameObject ("MagicWand", typeof(SpriteRenderer)).transform.parent = magicWandParent.transform;
 		GameObject particle = new GameObject ("ParticleMagicHatApply", typeof(ParticleSystem));
 		particle.transform.parent = magicHat.transform;
 
