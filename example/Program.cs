@@ -199,11 +199,11 @@ public static class Host
         return count < 0 ? '#' : (char)('0' + count);
     }
 
-    /// <summary>A hexagon of radius N, row r by row, each row shifted by half a cell.</summary>
+    /// <summary>A hexagon of radius N, row r by row from the top (r grows upward), each row shifted by half a cell.</summary>
     static string HexGrid(int N, Func<Hex, char> mark)
     {
         var text = new System.Text.StringBuilder();
-        for (int r = -N; r <= N; r++)
+        for (int r = N; r >= -N; r--)
         {
             text.Append(new string(' ', Math.Abs(r) + 2));
             for (int q = Math.Max(-N, -r - N); q <= Math.Min(N, -r + N); q++) text.Append(mark(new Hex(q, r, -q - r))).Append(' ');
