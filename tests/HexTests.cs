@@ -16,12 +16,22 @@ public class HexTests : GameTest
     /// <summary>Empty cells that touch no other and leave a hole in every line: only a dot fits.</summary>
     static bool Sieve(Hex h) => ((h.q - h.r) % 3 + 3) % 3 != 0;
 
-    /// <summary>Starts a hex game resumed from the cells that are filled, with the given blocks offered.</summary>
-    protected static void Resume(string mode, Func<Hex, bool> filled, params BlockDataHex[] blocks)
+    /// <summary>A saved hex game with the cells that are filled and the given blocks offered.</summary>
+    static GameProgressHex Saved(Func<Hex, bool> filled, params BlockDataHex[] blocks)
     {
         var gp = new GameProgressHex { matrix = new TileData[9, 9], blockList = blocks };
         foreach (Hex h in All.Where(filled)) gp.matrix[h.q + 4, h.r + 4] = new TileData();
-        if (mode == "rotate") Progress.progressRotateHex = gp; else Progress.progressClassicHex = gp;
+        return gp;
+    }
+
+    /// <summary>Starts a hex game resumed from the cells that are filled, with the given blocks offered.</summary>
+    protected static void Resume(string mode, Func<Hex, bool> filled, params BlockDataHex[] blocks) => Resume(mode, Saved(filled, blocks));
+
+    static void Resume(string mode, GameProgressHex gp)
+    {
+        if (mode == "rotate") Progress.progressRotateHex = gp;
+        else if (mode == "bomb") Progress.progressBombHex = gp;
+        else Progress.progressClassicHex = gp;
         Host.Start(true, mode);
     }
 
@@ -186,5 +196,60 @@ public class HexTests : GameTest
         Assert.Equal(GameController.GameState.Playing, State);
         Run("drag 0 -3 5"); // and it is placed there
         Assert.NotEqual("0", Text("textPointsScored"));
+    }
+
+    [Fact]
+    public void BombCountsDownTurnsRedAndExplodesIntoGameOver()
+    {
+        GameProgressHex gp = Saved(h => h.Equals(H(-4, 0)), Dot, Dot, Dot);
+        gp.matrix[0, 4].bombCount = 4;
+        Resume("bomb", gp);
+        TileHex bomb = Utilities.GetHexMatrixValue(TheBoard.hexMatrixFill, 4, H(-4, 0)).GetComponent<TileHex>();
+        Run("drag 0 4 -4");
+        Assert.Equal(3, bomb.bombCount);
+        Assert.True(bomb.transform.Find("Bomb(Clone)/BombWarning").gameObject.activeSelf);
+        Assert.Equal(Color.red, bomb.GetComponentsInChildren<UnityEngine.UI.Text>()[0].color);
+        Run("drag 0 4 -3");
+        Run("drag 0 3 -4");
+        Run("drag 0 1 -1");
+        Assert.Equal(GameController.GameState.GameOver, State);
+        Assert.Contains("A bomb exploded!", Run("show"));
+    }
+
+    [Fact]
+    public void ClearedBombScoresTenForEachCountLeft()
+    {
+        GameProgressHex gp = Saved(h => h.r == 0 && h.q != 0, Dot, Dot, Dot);
+        gp.matrix[0, 4].bombCount = 5;
+        Resume("bomb", gp);
+        Run("drag 0 0 0");
+        Assert.Equal("61", Text("textPointsScored"));
+        Assert.Empty(Filled);
+    }
+
+    [Fact]
+    public void FifthBlockPutsABombOfNineOnAFilledTile()
+    {
+        Resume("bomb", h => h.r == 4, Dot, Dot, Dot);
+        TheBoard.bombGenerateCount = 4;
+        Run("drag 0 0 0");
+        Assert.Equal(new[] { 9 }, Filled.Select(h => Utilities.GetHexMatrixValue(TheBoard.hexMatrixFill, 4, h).GetComponent<TileHex>().bombCount).Where(c => c > 0));
+    }
+
+    [Fact]
+    public void NextRunResumesTheBoardTheBlocksTheScoreAndTheBombs()
+    {
+        GameProgressHex gp = Saved(h => h.r == 4, C, Dot, IAlongS);
+        gp.matrix[0, 8].bombCount = 7;
+        Resume("bomb", gp);
+        Run("drag 1 0 0");
+        string before = Screen();
+        Assert.Contains("score 1 ", before);
+        Assert.Contains("6", before.Split('\n')[1]);
+
+        NextRun();
+        Host.Start(true, "bomb");
+        Assert.Equal(before, Screen());
+        Assert.Equal(1, TheBoard.bombGenerateCount);
     }
 }
