@@ -51,8 +51,8 @@ public static class Host
         string output = "";
         switch (w[0])
         {
-            case "drag": output = Drag(int.Parse(w[1]), Cell(int.Parse(w[2]), int.Parse(w[3]))); break;
-            case "hat": output = Drag(int.Parse(w[1]), Field<GameObject>("hatBounds").transform.position); break;
+            case "drag": output = Drag(int.Parse(w[1]), Cell(int.Parse(w[2]), int.Parse(w[3])), false); break;
+            case "hat": output = Drag(int.Parse(w[1]), Field<GameObject>("hatBounds").transform.position, true); break;
             case "rotate": output = Press("Rotate" + w[1]); break;
             case "press": output = Press(w[1]); break;
             case "wait": Frames(float.Parse(w[1])); break;
@@ -122,7 +122,7 @@ public static class Host
     /// A finger takes block B, moves it once, then corrects its move so that the block's anchor
     /// (square: its top-left tile; hex: its centre; on the hat: its position) is on the target, and lifts.
     /// </summary>
-    static string Drag(int slot, Vector3 target)
+    static string Drag(int slot, Vector3 target, bool onHat)
     {
         GameObject block = Slots()[slot];
         if (!block) return "no block there\n";
@@ -130,7 +130,6 @@ public static class Host
         Vector3 start = cam.WorldToScreenPoint(block.transform.position);
         Touch(TouchPhase.Began, start);
         Touch(TouchPhase.Moved, start);
-        bool onHat = target == Field<GameObject>("hatBounds").transform.position;
         Vector3 anchor = onHat ? block.transform.position
             : isHex ? block.GetComponent<BlockHex>().getCenter() : (Vector3)block.GetComponent<Block>().getTopLeftTileRect().center;
         Vector3 end = cam.WorldToScreenPoint(cam.ScreenToWorldPoint(start) + target - anchor);
