@@ -12,6 +12,7 @@ public static class Host
     public static bool isHex;
     public static GameController.GameMode mode;
     static readonly string[] modes = { "classic", "rotate", "bomb", "hard" };
+    const string commands = "commands: drag B X Y, hat B, rotate B, press NAME, wait S, back, pause, resume, show, quit\n";
 
     static int Main(string[] args)
     {
@@ -49,21 +50,28 @@ public static class Host
     {
         string[] w = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
         string output = "";
-        switch (w[0])
+        try
         {
-            case "drag": output = Drag(int.Parse(w[1]), Cell(int.Parse(w[2]), int.Parse(w[3])), false); break;
-            case "hat": output = Drag(int.Parse(w[1]), Field<GameObject>("hatBounds").transform.position, true); break;
-            case "rotate": output = Press("Rotate" + w[1]); break;
-            case "press": output = Press(w[1]); break;
-            case "wait": Frames(float.Parse(w[1])); break;
-            case "back":
-                if (!CanvasExitGame.shareInstance) UnityEngine.Object.Instantiate(Resources.Load("Prefab/CanvasExitGame"));
-                break;
-            case "pause": Engine.SendToAll("OnApplicationPause", true); break;
-            case "resume": Engine.SendToAll("OnApplicationPause", false); break;
-            case "show": output = Show(); break;
-            case "quit": Application.Quit(); break;
-            default: output = "commands: drag B X Y, hat B, rotate B, press NAME, wait S, back, pause, resume, show, quit\n"; break;
+            switch (w[0])
+            {
+                case "drag": output = Drag(int.Parse(w[1]), Cell(int.Parse(w[2]), int.Parse(w[3])), false); break;
+                case "hat": output = Drag(int.Parse(w[1]), Field<GameObject>("hatBounds").transform.position, true); break;
+                case "rotate": output = Press("Rotate" + w[1]); break;
+                case "press": output = Press(w[1]); break;
+                case "wait": Frames(float.Parse(w[1])); break;
+                case "back":
+                    if (!CanvasExitGame.shareInstance) UnityEngine.Object.Instantiate(Resources.Load("Prefab/CanvasExitGame"));
+                    break;
+                case "pause": Engine.SendToAll("OnApplicationPause", true); break;
+                case "resume": Engine.SendToAll("OnApplicationPause", false); break;
+                case "show": output = Show(); break;
+                case "quit": Application.Quit(); break;
+                default: output = commands; break;
+            }
+        }
+        catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is OverflowException)
+        {
+            output = commands;
         }
         Settle();
         return output;
@@ -140,7 +148,9 @@ public static class Host
 
     static string Press(string name)
     {
-        Button button = UnityEngine.Object.FindObjectsOfType<Button>().LastOrDefault(b => b.name == name && b.enabled);
+        // An open screen covers the game: only the buttons of the one on top (the last opened) can be touched
+        CanvasGame top = UnityEngine.Object.FindObjectsOfType<CanvasGame>().LastOrDefault();
+        Button button = (top ? top.GetComponentsInChildren<Button>() : UnityEngine.Object.FindObjectsOfType<Button>()).LastOrDefault(b => b.name == name && b.enabled);
         if (!button) return "no button " + name + "\n";
         button.onClick.Invoke();
         return "";

@@ -54,6 +54,29 @@ public class ScreenTests : GameTest
     }
 
     [Fact]
+    public void AClosedScreensButtonIsOutOfReachAndTheScreenThenOpensAndClosesOnce()
+    {
+        Host.Start(false, "classic");
+        Assert.Equal("no button Resume\n", Run("press Resume"));
+        Run("press Pause");
+        Assert.Single(Object.FindObjectsOfType<CanvasPause>());
+        Run("press Resume");
+        Assert.Null(Screen<CanvasPause>());
+        Assert.Equal(GameController.GameState.Playing, State);
+    }
+
+    [Fact]
+    public void OnlyTheScreenOnTopCanBeTouched()
+    {
+        Host.Start(false, "classic");
+        Run("press MagicHat");
+        Run("press Question");
+        Assert.Equal("no button Back\n", Run("press Back"));
+        Assert.Equal("no button Pause\n", Run("press Pause"));
+        Assert.Null(Screen<CanvasPause>());
+    }
+
+    [Fact]
     public void ExitDialogNoClosesIt()
     {
         Host.Start(false, "classic");

@@ -48,7 +48,9 @@ namespace UnityEngine
     public sealed class GameObject : Object
     {
         [NonSerialized] internal readonly List<Component> components = new List<Component>();
-        [NonSerialized] internal bool isPrefab;
+        [NonSerialized] bool prefab;
+        /// <summary>A prefab's whole hierarchy, children added after it was registered too, stays out of the scene.</summary>
+        internal bool isPrefab { get => prefab || (transform.parent != null && transform.parent.gameObject.isPrefab); set => prefab = value; }
         bool active = true;
         public string tag = "Untagged";
         public Transform transform { get; private set; }
