@@ -90,7 +90,7 @@ namespace UnityEngine
         /// </summary>
         public static GameObject Register(GameObject prefab, string path = null)
         {
-            foreach (GameObject g in Engine.Hierarchy(prefab)) g.isPrefab = true;
+            prefab.isPrefab = true;
             if (path != null) prefabs[path] = prefab;
             return prefab;
         }
