@@ -133,7 +133,7 @@ public class Block : MonoBehaviour {
                 if (tile)
                 {
                     SpriteRenderer tileRenderer = tile.GetComponent<SpriteRenderer>();
-                    tileRenderer.sprite = ThemeModeController.currentSkin.GetBlockSprite();
+                    tileRenderer.sprite = ThemeModeController.currentSkin.GetBlockSprite(shapeIndex);
                 }
             }
         }

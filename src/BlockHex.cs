@@ -176,7 +176,7 @@ public class BlockHex : MonoBehaviour
 
             if (tile)
             {
-                tile.GetComponent<SpriteRenderer>().sprite = ThemeModeController.currentSkin.GetBlockSprite();
+                tile.GetComponent<SpriteRenderer>().sprite = ThemeModeController.currentSkin.GetBlockSprite(shapeIndex);
             }
         }
     }

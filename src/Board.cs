@@ -135,7 +135,7 @@ public class Board : MonoBehaviour {
 			for(int j=0; j<matrixFill.GetLength(1); j++) {
 				GameObject tileObj = matrixFill[i, j];
 				if (tileObj)  {
-					tileObj.GetComponent<SpriteRenderer>().sprite = ThemeModeController.currentSkin.GetBlockSprite();
+					tileObj.GetComponent<SpriteRenderer>().sprite = ThemeModeController.currentSkin.GetBlockSprite(tileObj.GetComponent<Tile>().shapeIndex);
 				}
 			}
 		}
@@ -308,7 +308,9 @@ public class Board : MonoBehaviour {
 				if (bombGenerateCount == 5) {
 					bombGenerateCount = 0;
 					GameObject tileObj = RandomOneFilledTile();
-					tileObj.GetComponent<Tile>().SetHaveBomb();
+					if (tileObj) {
+						tileObj.GetComponent<Tile>().SetHaveBomb();
+					}
 				}
 			}
 		}
@@ -319,6 +321,15 @@ public class Board : MonoBehaviour {
 		int rand_i = 0;
 		int rand_j = 0;
 		GameObject tileObj = null;
+		bool isHaveTileWithoutBomb = false;
+		foreach (GameObject tile in matrixFill) {
+			if (tile && !tile.GetComponent<Tile>().isHaveBomb) {
+				isHaveTileWithoutBomb = true;
+			}
+		}
+		if (!isHaveTileWithoutBomb) {
+			return null;
+		}
 		do {
 			rand_i = Random.Range(0, matrixFill.GetLength(0));
 			rand_j = Random.Range(0, matrixFill.GetLength(1));
@@ -418,6 +429,9 @@ public class Board : MonoBehaviour {
 				for(int ii=0; ii<matrixFill.GetLength(0); ii++) {
 					int i = ii;
 					GameObject tile = matrixFill[i, tilePosJ];
+					if (tile.GetComponent<Tile>().isRemoved) {
+						continue;
+					}
 
 					float dis = 0f;
 					if (i >= startI) {

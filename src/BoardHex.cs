@@ -134,7 +134,7 @@ public class BoardHex : MonoBehaviour {
         }
         GameObject tileFill = Utilities.GetHexMatrixValue(hexMatrixFill, N, h);
         if (tileFill) {
-          tileFill.GetComponent<SpriteRenderer> ().sprite = ThemeModeController.currentSkin.GetBlockSprite();
+          tileFill.GetComponent<SpriteRenderer> ().sprite = ThemeModeController.currentSkin.GetBlockSprite(tileFill.GetComponent<TileHex>().shapeIndex);
         }
       } // r
     } // q
@@ -226,7 +226,9 @@ public class BoardHex : MonoBehaviour {
         if (bombGenerateCount == 5) {
           bombGenerateCount = 0;
           GameObject tile = RandomOneFilledTile();
-          tile.GetComponent<TileHex>().SetHaveBomb();
+          if (tile) {
+            tile.GetComponent<TileHex>().SetHaveBomb();
+          }
         }
       }
     }
@@ -235,6 +237,15 @@ public class BoardHex : MonoBehaviour {
 
   public GameObject RandomOneFilledTile() {
     GameObject tile = null;
+    bool isHaveTileWithoutBomb = false;
+    foreach (GameObject t in hexMatrixFill) {
+      if (t && !t.GetComponent<TileHex>().isHaveBomb) {
+        isHaveTileWithoutBomb = true;
+      }
+    }
+    if (!isHaveTileWithoutBomb) {
+      return null;
+    }
     do {
       int q5 = Random.Range(-N, N+1);
       int r11 = Mathf.Max(-N, -q5-N);
@@ -349,6 +360,9 @@ public class BoardHex : MonoBehaviour {
             float scaleVal =  Mathf.Abs( (float)(index.r - i.r) ) ;
             Debug.Log("timeScale * "+scaleVal);
             GameObject tile = Utilities.GetHexMatrixValue(hexMatrixFill, N, i);
+            if (tile.GetComponent<TileHex>().isRemoved) {
+              continue;
+            }
             Hashtable parameters = new Hashtable();
             parameters.Add("Tile", tile);
             bombPoint += tile.GetComponent<TileHex>().bombCount;
@@ -391,6 +405,9 @@ public class BoardHex : MonoBehaviour {
             float scaleVal =  Mathf.Abs( (float)(index.q - i.q) ) ;
             Debug.Log("timeScale * "+scaleVal);
             GameObject tile = Utilities.GetHexMatrixValue(hexMatrixFill, N, i);
+            if (tile.GetComponent<TileHex>().isRemoved) {
+              continue;
+            }
             Hashtable parameters = new Hashtable();
             parameters.Add("Tile", tile);
             bombPoint += tile.GetComponent<TileHex>().bombCount;
@@ -434,6 +451,9 @@ public class BoardHex : MonoBehaviour {
             float scaleVal =  Mathf.Abs( (float)(index.r - i.r) ) ;
             Debug.Log("timeScale * "+scaleVal);
             GameObject tile = Utilities.GetHexMatrixValue(hexMatrixFill, N, i);
+            if (tile.GetComponent<TileHex>().isRemoved) {
+              continue;
+            }
             Hashtable parameters = new Hashtable();
             parameters.Add("Tile", tile);
             bombPoint+= tile.GetComponent<TileHex>().bombCount;

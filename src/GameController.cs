@@ -151,6 +151,7 @@ public class GameController : MonoBehaviour
 			b.bombGenerateCount = gp.bombGenerateCount;
 			blockList.GetComponent<BlockList> ().RandomBlocks (gp.blockList);
 			pointsScored = gp.pointsScored;
+			currentNumHatAdded = pointsScored / 1000;
 			UpdatePointsScoredText ();
 		} 
 		else {
@@ -420,7 +421,7 @@ public class GameController : MonoBehaviour
 
 				}
 			}
-			else if (touch.phase == TouchPhase.Ended) {
+			else if (touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled) {
 				if (gameObjectToDrag) {
 					if (gameObjectToDrag.GetComponent<Block>() != null) {
 						// Check dragged into magic hat

@@ -128,6 +128,7 @@ public class GameControllerHex : MonoBehaviour {
 			boardScript.bombGenerateCount = savedProgress.bombGenerateCount;
 			blockList.GetComponent<BlockListHex>().RandomBlocks(savedProgress.blockList);
 			pointsScored = savedProgress.pointsScored;
+			currentNumHatAdded = pointsScored / 1000;
 			UpdatePointsScoredText();
 		} else {
 			boardScript.InitBoard (heightForDisplayBoard, null);
@@ -394,6 +395,7 @@ public class GameControllerHex : MonoBehaviour {
 				}
 				break;
 				
+			case TouchPhase.Canceled:
 			case TouchPhase.Ended:
 
 				//Check if we still have a valid gameObject to drag

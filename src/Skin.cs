@@ -23,10 +23,6 @@ public class Skin {
 		return blockSprites[shapeIndex % blockSprites.Length];
 	}
 
-	public Sprite GetBlockSprite () {
-		return blockSprites[0];
-	}
-
 	public Sprite GetBgrSprite () {
 		return bgrSprite;
 	}

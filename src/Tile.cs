@@ -10,7 +10,7 @@ public class Tile : MonoBehaviour {
 	public bool isHaveBomb;
 	public int bombCount;
 
-	private bool isRemoved;
+	public bool isRemoved;
 	private Text textBomb;
 	private GameObject bombObject;
 
@@ -46,7 +46,7 @@ public class Tile : MonoBehaviour {
 		bombObject = GameObject.Instantiate(bombBoard) as GameObject;
 		
 		GameObject bomb = bombObject.transform.Find("Bomb").gameObject;
-		float scaleFit = bomb.GetComponent<Renderer>().bounds.size.y * 1.0f/ GetComponent<Renderer>().bounds.size.y;
+		float scaleFit = GetComponent<Renderer>().bounds.size.y * 1.0f/ bomb.GetComponent<Renderer>().bounds.size.y;
 		bombObject.transform.parent = this.transform;
 		bombObject.transform.localScale = Vector3.one * scaleFit;
 		bombObject.transform.localPosition = new Vector3(0, 0); 

@@ -8,7 +8,7 @@ public class TileHex : MonoBehaviour {
   public bool isHaveBomb;
   public int bombCount;
 
-  private bool isRemoved;
+  public bool isRemoved;
   private Text textBomb;
   private GameObject bombObject;
 

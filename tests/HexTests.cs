@@ -177,13 +177,16 @@ public class HexTests : GameTest
     }
 
     [Fact]
-    public void SkinButtonGivesTheBoardTheNextSkin()
+    public void SkinButtonGivesTheBoardTheNextSkinKeepingEachShapesSprite()
     {
-        Host.Start(true, "classic");
+        GameProgressHex gp = Saved(h => h.Equals(H(0, 0)), Dot, Dot, Dot);
+        gp.matrix[4, 4].shapeIndex = 5;
+        Resume("classic", gp);
         Skin before = ThemeModeController.currentSkin;
         Run("press Skin");
         Assert.NotSame(before, ThemeModeController.currentSkin);
         Assert.Equal(ThemeModeController.currentSkin.GetBgrColor(), TheBoard.hexMatrix[4, 4].GetComponent<SpriteRenderer>().color);
+        Assert.Same(ThemeModeController.currentSkin.GetBlockSprite(5), TheBoard.hexMatrixFill[4, 4].GetComponent<SpriteRenderer>().sprite);
     }
 
     [Fact]
@@ -234,6 +237,18 @@ public class HexTests : GameTest
         TheBoard.bombGenerateCount = 4;
         Run("drag 0 0 0");
         Assert.Equal(new[] { 9 }, Filled.Select(h => Utilities.GetHexMatrixValue(TheBoard.hexMatrixFill, 4, h).GetComponent<TileHex>().bombCount).Where(c => c > 0));
+    }
+
+    [Fact]
+    public void FifthBlockThatLeavesNoTileWithoutABombAddsNoBombAndTheGameGoesOn()
+    {
+        GameProgressHex gp = Saved(h => h.r == 0 && h.q != 0 || h.Equals(H(0, 4)), Dot, Dot, Dot);
+        gp.matrix[4, 8].bombCount = 5;
+        Resume("bomb", gp);
+        TheBoard.bombGenerateCount = 4;
+        Run("drag 0 0 0");
+        Assert.Equal(GameController.GameState.Playing, State);
+        Assert.Equal(new[] { H(0, 4) }, Filled);
     }
 
     [Fact]

@@ -16,16 +16,24 @@ public class SquareTests : GameTest
     }
 
     /// <summary>
-    /// Starts a square game resumed from a board drawn in rows ('.' empty, '#' filled, a digit a bomb
-    /// with that count; rows not given are empty) with the given blocks offered.
+    /// A saved square game with a board drawn in rows ('.' empty, '#' filled, a digit a bomb with that
+    /// count; rows not given are empty) and the given blocks offered.
     /// </summary>
-    protected static void Resume(string mode, string[] board, params int[][,] blocks)
+    static GameProgress1010 Saved(string[] board, params int[][,] blocks)
     {
         var gp = new GameProgress1010 { matrix = new TileData[10, 10], pointsScored = 0 };
         for (int y = 0; y < board.Length; y++)
             for (int x = 0; x < 10; x++)
                 if (board[y].PadRight(10, '.')[x] is char c && c != '.') gp.matrix[x, y] = new TileData { bombCount = char.IsDigit(c) ? c - '0' : 0 };
         gp.blockList = blocks.Select(b => new BlockData { matrix = b }).ToArray();
+        return gp;
+    }
+
+    /// <summary>Starts a square game resumed from a board drawn in rows, with the given blocks offered.</summary>
+    protected static void Resume(string mode, string[] board, params int[][,] blocks) => Resume(mode, Saved(board, blocks));
+
+    static void Resume(string mode, GameProgress1010 gp)
+    {
         GameProgress1010[] slot = mode == "bomb" ? Progress.progressBomb : mode == "hard" ? Progress.progressHard
             : mode == "rotate" ? Progress.progressRotate : Progress.progressClassic;
         slot[1] = gp;
@@ -202,6 +210,18 @@ public class SquareTests : GameTest
     }
 
     [Fact]
+    public void AResumedGameEarnsNoHatForTheThousandsItHadAlready()
+    {
+        GameProgress1010 gp = Saved(new string[0], Dot, Dot, Dot);
+        gp.pointsScored = 1998;
+        Resume("classic", gp);
+        Run("drag 0 0 0");
+        Assert.Equal(3, Data.numMagicHat);
+        Run("drag 1 1 0");
+        Assert.Equal(4, Data.numMagicHat);
+    }
+
+    [Fact]
     public void HintPulsesAFittingBlockAfterTenSecondsUntilTheNextTouch()
     {
         Resume("classic", new string[0], Dot, Dot, Dot);
@@ -240,13 +260,19 @@ public class SquareTests : GameTest
     }
 
     [Fact]
-    public void SkinButtonGivesTheBoardTheNextSkin()
+    public void SkinButtonGivesTheBoardAndTheBlocksTheNextSkinKeepingEachShapesSprite()
     {
-        Host.Start(false, "classic");
+        GameProgress1010 gp = Saved(new[] { "#" }, Dot, Dot, Dot);
+        gp.matrix[0, 0].shapeIndex = 5;
+        gp.blockList[0].shapeIndex = 6;
+        Resume("classic", gp);
         Skin before = ThemeModeController.currentSkin;
         Run("press Skin");
-        Assert.NotSame(before, ThemeModeController.currentSkin);
-        Assert.Equal(ThemeModeController.currentSkin.GetBgrColor(), TheBoard.matrix[3, 3].GetComponent<SpriteRenderer>().color);
+        Skin skin = ThemeModeController.currentSkin;
+        Assert.NotSame(before, skin);
+        Assert.Equal(skin.GetBgrColor(), TheBoard.matrix[3, 3].GetComponent<SpriteRenderer>().color);
+        Assert.Same(skin.GetBlockSprite(5), TheBoard.matrixFill[0, 0].GetComponent<SpriteRenderer>().sprite);
+        Assert.Same(skin.GetBlockSprite(6), Host.Slots()[0].GetComponentsInChildren<Tile>()[0].GetComponent<SpriteRenderer>().sprite);
     }
 
     [Fact]
@@ -288,5 +314,15 @@ public class SquareTests : GameTest
         Run("drag 0 5 5");
         Assert.Equal(1, Board.Count(c => c == '9'));
         Assert.Equal(4, Board.Count(c => c == '#' || c == '9'));
+    }
+
+    [Fact]
+    public void FifthBlockThatLeavesNoTileWithoutABombAddsNoBombAndTheGameGoesOn()
+    {
+        Resume("bomb", new[] { "5", "#########." }, Dot, Dot, Dot);
+        TheBoard.bombGenerateCount = 4;
+        Run("drag 0 9 1");
+        Assert.Equal(GameController.GameState.Playing, State);
+        Assert.Equal("4", string.Concat(Board.Where(c => c != '.' && !char.IsWhiteSpace(c))));
     }
 }
