@@ -63,7 +63,7 @@ public class Block : MonoBehaviour {
                 if (render[i, j] >= 1)
                 {
                     Vector3 tilePos = new Vector3(x + Board.tileWidth / 2 + Board.tileWidth*i, y - Board.tileHeight / 2 - Board.tileWidth * j);
-                    GameObject tile = (GameObject)Instantiate(tilePrefab, tilePos, base.gameObject.transform.rotation);
+                    GameObject tile = Instantiate(tilePrefab, tilePos, base.gameObject.transform.rotation);
                     tile.name = "Block Tile " + i + " - " + j;
                     SpriteRenderer tileRenderer = tile.GetComponent<SpriteRenderer>();
                     tileRenderer.sprite = ThemeModeController.currentSkin.GetBlockSprite(shapeIndex);

@@ -64,7 +64,7 @@ public class BlockHex : MonoBehaviour
             Hex point = p;
             Vector3 hexPointCenter = Layout.HexToPixel(hexLayout, point);
             var tilePos = hexPointCenter;
-            GameObject tile = (GameObject)Instantiate(tilePrefab, tilePos, gameObject.transform.rotation);
+            GameObject tile = Instantiate(tilePrefab, tilePos, gameObject.transform.rotation);
             tile.name = "Block Tile " + point.q + "\t" + point.r + "\t" + point.s;
             tile.GetComponent<SpriteRenderer>().sprite = ThemeModeController.currentSkin.GetBlockSprite(shapeIndex);
 
@@ -100,7 +100,7 @@ public class BlockHex : MonoBehaviour
         realBlockHeight = Mathf.Abs(blockMaxY - blockMinY);
 
         //Tile center
-        GameObject tileFake = (GameObject)Instantiate(tilePrefab, Vector3.zero, gameObject.transform.rotation);
+        GameObject tileFake = Instantiate(tilePrefab, Vector3.zero, gameObject.transform.rotation);
         tileFake.transform.parent = gameObject.transform;
         tileFake.GetComponent<SpriteRenderer>().sortingOrder = 99;
         tileFake.GetComponent<SpriteRenderer>().sprite = ThemeModeController.currentSkin.GetBlockSprite(shapeIndex);

@@ -65,7 +65,7 @@ public class BlockList : MonoBehaviour {
         Bounds bounds = Utilities.OrthographicBounds();
         float screenWidth = bounds.size.x;
 
-        float width = screenWidth / (numRandomBlocks * 1.0f);
+        float width = screenWidth / numRandomBlocks;
         Board board = GameController.sharedGameController.board.GetComponent<Board>();
         // Populate the block list
         int currentBlockCount = listBlocks.Count;
@@ -197,7 +197,7 @@ public class BlockList : MonoBehaviour {
     {
         Vector3 blockPos = block.transform.position;
         int ind = listBlocks.IndexOf(block);
-        GameObject newBlock = (GameObject)Instantiate(blockPrefab, blockPos, base.gameObject.transform.rotation);
+        GameObject newBlock = Instantiate(blockPrefab, blockPos, base.gameObject.transform.rotation);
         Block newBlk = newBlock.GetComponent<Block>();
         newBlk.RandomBlock(true, null, 0);
         newBlock.transform.parent = base.gameObject.transform;

@@ -42,7 +42,7 @@ public class BlockListHex : MonoBehaviour {
 		Bounds orthographicBounds = Utilities.OrthographicBounds ();
 		float orthographicWidth = orthographicBounds.size.x;
 		
-		float dx = orthographicWidth / (numRandomBlocks * 1.0f);
+		float dx = orthographicWidth / numRandomBlocks;
 		
 		//Calc number N block list to render
 		int curNumBlock = listBlocks.Count;
@@ -53,7 +53,7 @@ public class BlockListHex : MonoBehaviour {
 				var posSpawn = new Vector3();
 				posSpawn.x = orthographicWidth * 1.5f;
 
-				GameObject block = (GameObject)Instantiate (blockPrefab);
+				GameObject block = Instantiate (blockPrefab);
 				BlockHex blockHex = block.GetComponent<BlockHex> ();
 				var info = new BlockInfo();
 
@@ -73,7 +73,7 @@ public class BlockListHex : MonoBehaviour {
 			for (int i = 0; i < numBlock; i++) {
 				var posSpawn = new Vector3 ();
 				posSpawn.x = orthographicWidth * 1.5f;
-				GameObject block = (GameObject)Instantiate (blockPrefab);
+				GameObject block = Instantiate (blockPrefab);
 				BlockHex blockHex = block.GetComponent<BlockHex> ();
 				blockHex.RandomBlock (false, null);
 				block.transform.parent = gameObject.transform;
@@ -156,7 +156,7 @@ public class BlockListHex : MonoBehaviour {
 		var posBlock = block.transform.position;
 		var id = listBlocks.IndexOf (block);
 
-		var blockNew = (GameObject)Instantiate (blockPrefab);
+		var blockNew = Instantiate (blockPrefab);
 		var blockHexNew = blockNew.GetComponent<BlockHex> ();
 		blockHexNew.RandomBlock(true, null);
 		blockNew.transform.parent = gameObject.transform;
@@ -172,7 +172,7 @@ public class BlockListHex : MonoBehaviour {
 		Destroy (block);
 		var orthographicBounds = Utilities.OrthographicBounds ();
 		var orthographicWidth = orthographicBounds.size.x;
-		var dx = orthographicWidth / (numRandomBlocks * 1.0f);
+		var dx = orthographicWidth / numRandomBlocks;
 		
 		blockHexNew.posInBlockList = pos;
 		//Button

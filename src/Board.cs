@@ -55,7 +55,7 @@ public class Board : MonoBehaviour {
 		boardWidth *= 0.89915967f;
 		boardHeight = boardWidth;
 
-		tileWidth = boardWidth / (matrixWidth * 1f);
+		tileWidth = boardWidth / matrixWidth;
 		tileHeight = tileWidth;
 
 		float scale = (tempWidth + tileWidth * 0.2f) / rectBoardBgr.rect.size.x;
@@ -66,7 +66,7 @@ public class Board : MonoBehaviour {
 			float posX = -boardWidth / 2;
 			for(int i=0; i<matrixWidth; i++) {
 				Vector3 pos = new Vector3(posX + tileWidth/2, posY - tileHeight/2);
-				GameObject tileObj = Instantiate(tilePrefab, pos, gameObject.transform.rotation) as GameObject;
+				GameObject tileObj = Instantiate(tilePrefab, pos, gameObject.transform.rotation);
 				SpriteRenderer renderer = tileObj.GetComponent<SpriteRenderer>();
 				tileObj.name = "Tile Bgr " + i + " - " + j;
 				renderer.sortingLayerName = "Board";
@@ -81,7 +81,7 @@ public class Board : MonoBehaviour {
 					TileData tileData = initMatrix[i, j];
 					if (tileData != null) {
 						Vector3 posInit = new Vector3(posX + tileWidth/2, posY - tileHeight/2);
-						tileObj = Instantiate(tilePrefab, posInit, gameObject.transform.rotation) as GameObject;
+						tileObj = Instantiate(tilePrefab, posInit, gameObject.transform.rotation);
 						renderer = tileObj.GetComponent<SpriteRenderer>();
 						tileObj.name = "Tile Fill " + i + " - " + j;
 						renderer.sortingLayerName = "BoardFill";

@@ -66,7 +66,7 @@ public class BoardHex : MonoBehaviour {
         Hex h = new Hex(q,r,s);
         Vector3 pixel = Layout.HexToPixel(hexLayout, h);
 
-        GameObject tile = Instantiate (tilePrefab, pixel, transform.rotation) as GameObject;
+        GameObject tile = Instantiate (tilePrefab, pixel, transform.rotation);
         tile.name = "Tile Bgr " + h.q + "\t" + h.r + "\t" + h.s;
         SpriteRenderer spriteRenderer = tile.GetComponent<SpriteRenderer> ();
         spriteRenderer.sortingLayerName = "Board";
@@ -80,7 +80,7 @@ public class BoardHex : MonoBehaviour {
         if (initMatrix != null) {
           TileData tdata = Utilities.GetHexMatrixValue(initMatrix, N, h);
           if (tdata != null) {
-            tile = Instantiate (tilePrefab, pixel, transform.rotation) as GameObject;
+            tile = Instantiate (tilePrefab, pixel, transform.rotation);
             tile.name = "Tile Fill " + h.q + "\t" + h.r + "\t" + h.s;
             spriteRenderer = tile.GetComponent<SpriteRenderer> ();
             spriteRenderer.sortingLayerName = "BoardFill";
@@ -357,7 +357,7 @@ public class BoardHex : MonoBehaviour {
           Debug.Log("== X " + q);
           rowsRemove.Add(c);
           foreach(Hex i in c) {
-            float scaleVal =  Mathf.Abs( (float)(index.r - i.r) ) ;
+            float scaleVal =  Mathf.Abs(index.r - i.r) ;
             Debug.Log("timeScale * "+scaleVal);
             GameObject tile = Utilities.GetHexMatrixValue(hexMatrixFill, N, i);
             if (tile.GetComponent<TileHex>().isRemoved) {
@@ -402,7 +402,7 @@ public class BoardHex : MonoBehaviour {
           Debug.Log("== Y " + r1Zero);
           columnsRemove.Add(r);
           foreach(Hex i in r) {
-            float scaleVal =  Mathf.Abs( (float)(index.q - i.q) ) ;
+            float scaleVal =  Mathf.Abs(index.q - i.q) ;
             Debug.Log("timeScale * "+scaleVal);
             GameObject tile = Utilities.GetHexMatrixValue(hexMatrixFill, N, i);
             if (tile.GetComponent<TileHex>().isRemoved) {
@@ -448,7 +448,7 @@ public class BoardHex : MonoBehaviour {
           Debug.Log("== Z " + s1Zero);
           zRemove.Add(z);
           foreach(Hex i in z) {
-            float scaleVal =  Mathf.Abs( (float)(index.r - i.r) ) ;
+            float scaleVal =  Mathf.Abs(index.r - i.r) ;
             Debug.Log("timeScale * "+scaleVal);
             GameObject tile = Utilities.GetHexMatrixValue(hexMatrixFill, N, i);
             if (tile.GetComponent<TileHex>().isRemoved) {

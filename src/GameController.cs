@@ -308,7 +308,7 @@ public class GameController : MonoBehaviour
 		
 		// Show canvas final score
 		GameObject canvasGameOver = Resources.Load ("Prefab/CanvasGameOver") as GameObject;
-		this.canvasGameOver = GameObject.Instantiate (canvasGameOver) as GameObject;
+		this.canvasGameOver = GameObject.Instantiate (canvasGameOver);
 		
 		if (gameMode == GameMode.Bomb && bombExploded) {
 			this.canvasGameOver.GetComponent<CanvasGameOver>().isBombExplode = true;

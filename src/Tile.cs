@@ -43,10 +43,10 @@ public class Tile : MonoBehaviour {
 
 		// Bomb.1
 		GameObject bombBoard = Resources.Load<GameObject>("Bomb 1");
-		bombObject = GameObject.Instantiate(bombBoard) as GameObject;
+		bombObject = GameObject.Instantiate(bombBoard);
 		
 		GameObject bomb = bombObject.transform.Find("Bomb").gameObject;
-		float scaleFit = GetComponent<Renderer>().bounds.size.y * 1.0f/ bomb.GetComponent<Renderer>().bounds.size.y;
+		float scaleFit = GetComponent<Renderer>().bounds.size.y / bomb.GetComponent<Renderer>().bounds.size.y;
 		bombObject.transform.parent = this.transform;
 		bombObject.transform.localScale = Vector3.one * scaleFit;
 		bombObject.transform.localPosition = new Vector3(0, 0); 
