@@ -58,13 +58,11 @@ public class BlockHex : MonoBehaviour
         var blockMaxY = float.MinValue;
         var blockMinX = float.MaxValue;
         var blockMinY = float.MaxValue;
-        foreach (Hex p in blockInfo.points)
+        foreach (Hex point in blockInfo.points)
         {
             //Calc tile position
-            Hex point = p;
             Vector3 hexPointCenter = Layout.HexToPixel(hexLayout, point);
-            var tilePos = hexPointCenter;
-            GameObject tile = Instantiate(tilePrefab, tilePos, gameObject.transform.rotation);
+            GameObject tile = Instantiate(tilePrefab, hexPointCenter, gameObject.transform.rotation);
             tile.name = "Block Tile " + point.q + "\t" + point.r + "\t" + point.s;
             tile.GetComponent<SpriteRenderer>().sprite = ThemeModeController.currentSkin.GetBlockSprite(shapeIndex);
 

@@ -170,10 +170,6 @@ public class BlockListHex : MonoBehaviour {
 		//Finally, destroy
 		var pos = block.GetComponent<BlockHex>().posInBlockList;
 		Destroy (block);
-		var orthographicBounds = Utilities.OrthographicBounds ();
-		var orthographicWidth = orthographicBounds.size.x;
-		var dx = orthographicWidth / numRandomBlocks;
-		
 		blockHexNew.posInBlockList = pos;
 		//Button
 		if (blockHexOld.rotateButtonAction != null) {

@@ -80,8 +80,7 @@ public class Board : MonoBehaviour {
 				if (initMatrix != null) {
 					TileData tileData = initMatrix[i, j];
 					if (tileData != null) {
-						Vector3 posInit = new Vector3(posX + tileWidth/2, posY - tileHeight/2);
-						tileObj = Instantiate(tilePrefab, posInit, gameObject.transform.rotation);
+						tileObj = Instantiate(tilePrefab, pos, gameObject.transform.rotation);
 						renderer = tileObj.GetComponent<SpriteRenderer>();
 						tileObj.name = "Tile Fill " + i + " - " + j;
 						renderer.sortingLayerName = "BoardFill";
@@ -345,8 +344,6 @@ public class Board : MonoBehaviour {
 
 	public GameObject CheckGameOver() {
 		ArrayList arrChildren = GameController.sharedGameController.blockList.GetComponent<BlockList>().listBlocks;
-		GameObject blockValidObjToReturn = null;
-
 		foreach(GameObject block in arrChildren) {
 			if (block) {
 				for(int j=0; j<matrixFill.GetLength(1); j++) {
@@ -359,7 +356,7 @@ public class Board : MonoBehaviour {
 			}
 		}
 
-		return blockValidObjToReturn;
+		return null;
 	}
 
 	public int CheckFillRowsAndColumns(GameObject block) {	
@@ -385,8 +382,7 @@ public class Board : MonoBehaviour {
 				numLinesFull++;
 				
 				int startJ = (int)topLeftIndex.y;
-				for(int jj=0; jj<matrixFill.GetLength(1); jj++) {
-					int j = jj;
+				for(int j=0; j<matrixFill.GetLength(1); j++) {
 					GameObject tile = matrixFill[tilePosI, j];
 
 					float dis = 0f;
@@ -416,8 +412,7 @@ public class Board : MonoBehaviour {
 			bool isColumnFull = true;
 			int tilePosJ = (int)topLeftIndex.y + j;
 			for(int i=0; i<matrixFill.GetLength(0); i++) {
-				int ii = i;
-				if (CheckTileIsEmpty(ii, tilePosJ)) {
+				if (CheckTileIsEmpty(i, tilePosJ)) {
 					isColumnFull = false;
 					break;
 				}
@@ -426,8 +421,7 @@ public class Board : MonoBehaviour {
 				numLinesFull++;
 
 				int startI = (int)topLeftIndex.x;
-				for(int ii=0; ii<matrixFill.GetLength(0); ii++) {
-					int i = ii;
+				for(int i=0; i<matrixFill.GetLength(0); i++) {
 					GameObject tile = matrixFill[i, tilePosJ];
 					if (tile.GetComponent<Tile>().isRemoved) {
 						continue;

@@ -156,8 +156,7 @@ public class BoardHex : MonoBehaviour {
 
     Vector3 posInMat = transform.InverseTransformPoint(wordlPos);
     FractionalHex frachex = Layout.PixelToHex(hexLayout, posInMat);
-    Hex h = FractionalHex.HexRound(frachex);
-    return h;
+    return FractionalHex.HexRound(frachex);
   }
 
   public bool CheckBlockIsValid(GameObject block, bool highlight) {
@@ -317,7 +316,7 @@ public class BoardHex : MonoBehaviour {
     List<int> AlreadyYData = new List<int>();
     List<int> AlreadyZData = new List<int>();
 
-    float timeUnit = 0.1f*5;
+    float timeUnit = 0.5f;
     float timeScale = 1.2f;
 
     foreach (Hex h in blockObj.blockInfo.points) {
@@ -442,7 +441,7 @@ public class BoardHex : MonoBehaviour {
           }
         } // q
         
-        if (fillZ && fillZ) {
+        if (fillZ) {
           AlreadyZData.Add(s1Zero);
           numLinesFilled++;
           Debug.Log("== Z " + s1Zero);

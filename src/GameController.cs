@@ -201,8 +201,7 @@ public class GameController : MonoBehaviour
 	}
 
 	private int BestScoreIndex(int size) {
-		int bestScoreIndex = size - 9;
-		return bestScoreIndex;
+		return size - 9;
 	}
 	
 	public void SaveBlockList() {

@@ -89,7 +89,6 @@ public class GameControllerHex : MonoBehaviour {
 		//Define sizes
 		cameraBounds = Utilities.OrthographicBounds();
 		float boardBoundWidth = cameraBounds.size.x;
-		float boundHalfWidth = boardBoundWidth / 2;
 		float boardBoundHeight = cameraBounds.size.y;
 		float boundHalfHeight = boardBoundHeight / 2;
 		
@@ -369,7 +368,7 @@ public class GameControllerHex : MonoBehaviour {
 
 						gameObjectToDrag.transform.position = new Vector3(v3Target.x, v3Target.y) + deltaVector;
 
-						bool valid = board.GetComponent<BoardHex>().CheckBlockIsValid(gameObjectToDrag, true);
+						board.GetComponent<BoardHex>().CheckBlockIsValid(gameObjectToDrag, true);
 
 						Bounds hatBoundsBound = hatBounds.GetComponent<BoxCollider2D>().bounds;
 						if(hatBoundsBound.Contains(gameObjectToDrag.transform.position)) {
