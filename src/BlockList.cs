@@ -99,18 +99,18 @@ public class BlockList : MonoBehaviour {
                 {
                     int ct = 0;
                     int[,] randomBlockMatrix = null;
-                    int outsh;
+                    int shapeIndex;
                     do
                     {
                         if (ct == 10)
                         {
-                            randomBlockMatrix = BlockRandomData.getRandomShapeData(true, out outsh);
+                            randomBlockMatrix = BlockRandomData.getRandomShapeData(true, out shapeIndex);
                             break;
                         }
-                        randomBlockMatrix = BlockRandomData.getRandomShapeData(false, out outsh);
+                        randomBlockMatrix = BlockRandomData.getRandomShapeData(false, out shapeIndex);
                         ct++;
                     } while (board.CheckMatrixCanFillInBoard(randomBlockMatrix) == false);
-                    block.RandomBlock(false, randomBlockMatrix, outsh);
+                    block.RandomBlock(false, randomBlockMatrix, shapeIndex);
                 }
                 else
                 {

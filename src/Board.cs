@@ -181,16 +181,16 @@ public class Board : MonoBehaviour {
 	/// <returns><c>true</c>, if block valid was checked, <c>false</c> otherwise.</returns>
 	/// <param name="block">Block.</param>
 	public bool CheckBlockIsValid(GameObject block, bool highlight) {
-		bool isCp = CheckBlockCanFillInBoard(block);
+		bool isValid = CheckBlockCanFillInBoard(block);
 
 		if (highlight) {
 			ClearHighlightedTiles();
-			if (isCp) {
+			if (isValid) {
 				HighlightForSelectedBlock(block);
 			}
 		} 
 
-		return isCp;
+		return isValid;
 	}
 
 	public bool CheckMatrixCanFillInBoard(int[,] matrix) {
@@ -279,8 +279,8 @@ public class Board : MonoBehaviour {
 	public int SetSelectedBlock(GameObject block) {
 		int pointScored = 0;
 
-		bool isCp = CheckBlockCanFillInBoard(block);
-		if (isCp) {
+		bool canFitInBoard = CheckBlockCanFillInBoard(block);
+		if (canFitInBoard) {
 			ClearHighlightedTiles();
 			Block blockObj = block.GetComponent<Block>();
 			pointScored += blockObj.getPointScrored();

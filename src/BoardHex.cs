@@ -150,11 +150,11 @@ public class BoardHex : MonoBehaviour {
   }
 
   public Hex GetCenterHexOfBlock(GameObject block) {
-    Vector3 wordlPos = block.GetComponent<BlockHex>().getCenter();
-    testTile.transform.position = wordlPos;
-    Debug.Log(wordlPos.x + " " + wordlPos.y);
+    Vector3 worldPos = block.GetComponent<BlockHex>().getCenter();
+    testTile.transform.position = worldPos;
+    Debug.Log(worldPos.x + " " + worldPos.y);
 
-    Vector3 posInMat = transform.InverseTransformPoint(wordlPos);
+    Vector3 posInMat = transform.InverseTransformPoint(worldPos);
     FractionalHex frachex = Layout.PixelToHex(hexLayout, posInMat);
     return FractionalHex.HexRound(frachex);
   }
@@ -246,12 +246,12 @@ public class BoardHex : MonoBehaviour {
       return null;
     }
     do {
-      int q5 = Random.Range(-N, N+1);
-      int r11 = Mathf.Max(-N, -q5-N);
-      int r22 = Mathf.Min(N, -q5+N);
-      int r5 = Random.Range(r11, r22+1);
-      int s = -q5-r5;
-      tile = Utilities.GetHexMatrixValue(hexMatrixFill, N, new Hex(q5,r5,s));
+      int q = Random.Range(-N, N+1);
+      int r1 = Mathf.Max(-N, -q-N);
+      int r2 = Mathf.Min(N, -q+N);
+      int r = Random.Range(r1, r2+1);
+      int s = -q-r;
+      tile = Utilities.GetHexMatrixValue(hexMatrixFill, N, new Hex(q,r,s));
       if (tile && tile.GetComponent<TileHex>().isHaveBomb) {
         tile = null;
       }
@@ -317,7 +317,7 @@ public class BoardHex : MonoBehaviour {
     List<int> AlreadyZData = new List<int>();
 
     float timeUnit = 0.5f;
-    float timeScale = 1.2f;
+    float exposeScale = 1.2f;
 
     foreach (Hex h in blockObj.blockInfo.points) {
       Hex index = Hex.Add(hexCenter, h);
@@ -345,16 +345,16 @@ public class BoardHex : MonoBehaviour {
           if (tile) {
             c.Add(i);
           } else {
-            fillRow = false;
+            fillColumn = false;
             break;
           }
         } // r_c
         
-        if (fillRow && IsExist) {
+        if (fillColumn && IsExist) {
           AlreadyXData.Add(q);
           numLinesFilled++;
           Debug.Log("== X " + q);
-          rowsRemove.Add(c);
+          columnsRemove.Add(c);
           foreach(Hex i in c) {
             float scaleVal =  Mathf.Abs(index.r - i.r) ;
             Debug.Log("timeScale * "+scaleVal);
@@ -371,35 +371,35 @@ public class BoardHex : MonoBehaviour {
             Debug.Log("timeUnit * "+val);
             iTween.ScaleTo(tile, iTween.Hash ("scale", Vector3.zero, "delay", 0.4f, "time", (scaleVal+1)*(val), "onComplete", "TileScaleToComplete", "onCompleteParams", parameters, "onCompleteTarget",  gameObject, "easeType", iTween.EaseType.easeInOutBounce));
             Color cc = tile.GetComponent<SpriteRenderer>().color;
-            iTween.ColorTo(tile, iTween.Hash("color", new Color(cc.r*timeScale, cc.g*timeScale, cc.b*timeScale), "time", 0.05f, "easeType", iTween.EaseType.easeInOutBounce, "loopType", iTween.LoopType.pingPong));
+            iTween.ColorTo(tile, iTween.Hash("color", new Color(cc.r*exposeScale, cc.g*exposeScale, cc.b*exposeScale), "time", 0.05f, "easeType", iTween.EaseType.easeInOutBounce, "loopType", iTween.LoopType.pingPong));
           }
         }
       }
       // rows ====
-      fillRow = false;
-      int r1Zero = index.r; 
-      if(!AlreadyYData.Contains(r1Zero))
+      IsExist = false;
+      int lineR = index.r; 
+      if(!AlreadyYData.Contains(lineR))
       {
-        int r1 = Mathf.Max(-N, -r1Zero-N);
-        int r2 = Mathf.Min(N, -r1Zero+N);
-        for (q = r1; q <= r2; q++) {
-          fillRow = true;
-          int s = -q-r1Zero;
-          Hex i = new Hex(q, r1Zero, s);
+        int q1 = Mathf.Max(-N, -lineR-N);
+        int q2 = Mathf.Min(N, -lineR+N);
+        for (q = q1; q <= q2; q++) {
+          IsExist = true;
+          int s = -q-lineR;
+          Hex i = new Hex(q, lineR, s);
           GameObject tile = Utilities.GetHexMatrixValue(hexMatrixFill, N, i);
           if (tile) {
             r.Add(i);
           } else {
-            fillColumn = false;
+            fillRow = false;
             break;
           }
         } // q
         
-        if (fillColumn && fillRow) {
-          AlreadyYData.Add(r1Zero);
+        if (fillRow && IsExist) {
+          AlreadyYData.Add(lineR);
           numLinesFilled++;
-          Debug.Log("== Y " + r1Zero);
-          columnsRemove.Add(r);
+          Debug.Log("== Y " + lineR);
+          rowsRemove.Add(r);
           foreach(Hex i in r) {
             float scaleVal =  Mathf.Abs(index.q - i.q) ;
             Debug.Log("timeScale * "+scaleVal);
@@ -416,22 +416,22 @@ public class BoardHex : MonoBehaviour {
             Debug.Log("timeUnit * "+val);
             iTween.ScaleTo(tile, iTween.Hash ("scale", Vector3.zero, "delay", 0.4f, "time", (scaleVal+1)*(val), "onComplete", "TileScaleToComplete", "onCompleteParams", parameters, "onCompleteTarget",  gameObject, "easeType", iTween.EaseType.easeInOutBounce));
             Color cc = tile.GetComponent<SpriteRenderer>().color;
-            iTween.ColorTo(tile, iTween.Hash("color", new Color(cc.r*timeScale, cc.g*timeScale, cc.b*timeScale), "time", 0.05f, "easeType", iTween.EaseType.easeInOutBounce, "loopType", iTween.LoopType.pingPong));
+            iTween.ColorTo(tile, iTween.Hash("color", new Color(cc.r*exposeScale, cc.g*exposeScale, cc.b*exposeScale), "time", 0.05f, "easeType", iTween.EaseType.easeInOutBounce, "loopType", iTween.LoopType.pingPong));
           }
         }
       }
 
       // Z Column
       fillZ = false;
-      int s1Zero = index.s; 
-      if(!AlreadyZData.Contains(s1Zero))
+      int lineS = index.s; 
+      if(!AlreadyZData.Contains(lineS))
       {
-        int r1 = Mathf.Max(-N, -s1Zero-N);
-        int r2 = Mathf.Min(N, -s1Zero+N);
-        for (q = r1; q <= r2; q++) {
+        int q1 = Mathf.Max(-N, -lineS-N);
+        int q2 = Mathf.Min(N, -lineS+N);
+        for (q = q1; q <= q2; q++) {
           fillZ = true;
-          int rZ = -q-s1Zero;
-          Hex i = new Hex(q, rZ, s1Zero);
+          int rZ = -q-lineS;
+          Hex i = new Hex(q, rZ, lineS);
           GameObject tile = Utilities.GetHexMatrixValue(hexMatrixFill, N, i);
           if (tile) {
             z.Add(i);
@@ -442,9 +442,9 @@ public class BoardHex : MonoBehaviour {
         } // q
         
         if (fillZ) {
-          AlreadyZData.Add(s1Zero);
+          AlreadyZData.Add(lineS);
           numLinesFilled++;
-          Debug.Log("== Z " + s1Zero);
+          Debug.Log("== Z " + lineS);
           zRemove.Add(z);
           foreach(Hex i in z) {
             float scaleVal =  Mathf.Abs(index.r - i.r) ;
@@ -462,7 +462,7 @@ public class BoardHex : MonoBehaviour {
             Debug.Log("timeUnit * "+val);
             iTween.ScaleTo(tile, iTween.Hash ("scale", Vector3.zero, "delay", 0.4f, "time", (scaleVal+1)*(val), "onComplete", "TileScaleToComplete", "onCompleteParams", parameters, "onCompleteTarget",  gameObject, "easeType", iTween.EaseType.easeInOutBounce));
             Color cc = tile.GetComponent<SpriteRenderer>().color;
-            iTween.ColorTo(tile, iTween.Hash("color", new Color(cc.r*timeScale, cc.g*timeScale, cc.b*timeScale), "time", 0.05f, "easeType", iTween.EaseType.easeInOutBounce, "loopType", iTween.LoopType.pingPong));
+            iTween.ColorTo(tile, iTween.Hash("color", new Color(cc.r*exposeScale, cc.g*exposeScale, cc.b*exposeScale), "time", 0.05f, "easeType", iTween.EaseType.easeInOutBounce, "loopType", iTween.LoopType.pingPong));
           }
         }
       }

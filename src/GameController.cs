@@ -274,31 +274,31 @@ public class GameController : MonoBehaviour
 		SaveGameProgress (null);
 
 		// Save high score
-		string achievementId = string.Empty;
+		string leaderboardId = string.Empty;
 		if (gameMode == GameMode.CanRotate) {
 			if (pointsScored > gameData.bestScoredRotate [bestScoreIndex]) {
 				gameData.bestScoredRotate [bestScoreIndex] = pointsScored;
 			}
-			achievementId = GlobalServices.leaderboards_rotate_mode [bestScoreIndex];
+			leaderboardId = GlobalServices.leaderboards_rotate_mode [bestScoreIndex];
 		} else if (gameMode == GameMode.Hard) {
 			if (pointsScored > gameData.bestScoredHard [bestScoreIndex]) {
 				gameData.bestScoredHard [bestScoreIndex] = pointsScored;
 			}
-			achievementId = GlobalServices.leaderboards_hard_mode [bestScoreIndex];
+			leaderboardId = GlobalServices.leaderboards_hard_mode [bestScoreIndex];
 		} else if (gameMode == GameMode.Bomb) {
 			if (pointsScored > gameData.bestScoredBomb [bestScoreIndex]) {
 				gameData.bestScoredBomb [bestScoreIndex] = pointsScored;
 			}
-			achievementId = GlobalServices.leaderboards_bomb_mode [bestScoreIndex];
+			leaderboardId = GlobalServices.leaderboards_bomb_mode [bestScoreIndex];
 		} else {
 			if (pointsScored > gameData.bestScoredClassic [bestScoreIndex]) {
 				gameData.bestScoredClassic [bestScoreIndex] = pointsScored;
 			}
-			achievementId = GlobalServices.leaderboards_classic_mode [bestScoreIndex];
+			leaderboardId = GlobalServices.leaderboards_classic_mode [bestScoreIndex];
 		}
 
 		if (Social.localUser.authenticated) {
-			Social.ReportScore(pointsScored, achievementId, (bool success) => {
+			Social.ReportScore(pointsScored, leaderboardId, (bool success) => {
 				if (success) Debug.Log ("Success");
 			} );
 		}

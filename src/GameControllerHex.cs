@@ -88,37 +88,37 @@ public class GameControllerHex : MonoBehaviour {
 
 		//Define sizes
 		cameraBounds = Utilities.OrthographicBounds();
-		float boardBoundWidth = cameraBounds.size.x;
-		float boardBoundHeight = cameraBounds.size.y;
-		float boundHalfHeight = boardBoundHeight / 2;
+		float cameraWidth = cameraBounds.size.x;
+		float cameraHeight = cameraBounds.size.y;
+		float cameraHalfHeight = cameraHeight / 2;
 		
 		// Bands stack upward from the bottom edge, and the camera is centred on zero. With a
 		// height of 10 the ad band is 1 and the block list is 2, so the list centre sits at 1 + 1
 		// - 5 = -3.
 		admobHeight = cameraBounds.size.y * ratioAdmob;
-		float blockListHeight = boardBoundHeight * ratioBlockList;
+		float blockListHeight = cameraHeight * ratioBlockList;
 		blockList.GetComponent<BlockListHex>().blockListHeight = blockListHeight;
 		Vector3 blockListPosition = blockList.transform.position;
-		blockListPosition.y = admobHeight + blockListHeight/2 - boundHalfHeight;
+		blockListPosition.y = admobHeight + blockListHeight/2 - cameraHalfHeight;
 		blockList.transform.position = blockListPosition;
 
 		AspectRatioFitter aspectFitter = menuPanel.GetComponent<AspectRatioFitter>();
-		float panelMenuHeight = boardBoundHeight * ratioPanelMenu;
+		float panelMenuHeight = cameraHeight * ratioPanelMenu;
 		// Width divided by height, so the menu panel's height comes out at ratioPanelMenu of the
 		// screen height.
-		aspectFitter.aspectRatio = boardBoundWidth/panelMenuHeight;
+		aspectFitter.aspectRatio = cameraWidth/panelMenuHeight;
 		//Update position of magicHat
 		Vector3 pos = buttonMagicHat.transform.position;
 		// This offset is in screen pixels, because the button position is converted to world space
 		// only afterwards.
 		pos.y += 10;
-		Vector3 worldDraggerPos = Camera.main.ScreenToWorldPoint(pos);
-		worldDraggerPos.z = 0;
-		magicHat.transform.position = worldDraggerPos;
+		Vector3 hatPosInWorld = Camera.main.ScreenToWorldPoint(pos);
+		hatPosInWorld.z = 0;
+		magicHat.transform.position = hatPosInWorld;
 
 		// The board gets what is left of 95% of the height, scaled by 0.85. With a height of 10
 		// that is (9.5 - 1 - 2 - 1) * 0.85 = 4.675.
-		float heightForDisplayBoard = (boardBoundHeight*0.95f - admobHeight - blockListHeight - panelMenuHeight)*0.85f;
+		float heightForDisplayBoard = (cameraHeight*0.95f - admobHeight - blockListHeight - panelMenuHeight)*0.85f;
 		BoardHex boardScript = board.GetComponent<BoardHex>();
 		boardScript.gameMode = gameMode;
 		GameProgressHex savedProgress = GetGameProgress();
@@ -137,7 +137,7 @@ public class GameControllerHex : MonoBehaviour {
 		Vector3 boardPosition = board.transform.position;
 		// Dividing by 1.7 instead of 2 raises the board centre above the middle of its band. With
 		// the numbers above, y = 1 + 2 + 2.75 - 5 = 0.75.
-		boardPosition.y = admobHeight + blockListHeight + heightForDisplayBoard/1.7f - boundHalfHeight;
+		boardPosition.y = admobHeight + blockListHeight + heightForDisplayBoard/1.7f - cameraHalfHeight;
 		board.transform.position = boardPosition;
 	}
 
@@ -177,8 +177,8 @@ public class GameControllerHex : MonoBehaviour {
 
 	public void ShowCanvasBuyMagicHat () {
 		GlobalServices.googleAnalytics.LogEvent ("Game", "Click", "Magic Hat Menu", 0);
-		var objectCanvasGameOver = Resources.Load ("Prefab/CanvasBuyMagicHat") as GameObject;
-		Instantiate(objectCanvasGameOver);
+		var canvasBuyMagicHat = Resources.Load ("Prefab/CanvasBuyMagicHat") as GameObject;
+		Instantiate(canvasBuyMagicHat);
 	}
 
 	public void BuyMagicHat() {
@@ -202,8 +202,8 @@ public class GameControllerHex : MonoBehaviour {
 	public void PauseGame() {
 		GlobalServices.googleAnalytics.LogEvent ("Game", "Click", "Pause", 0);
 		gameState = GameController.GameState.Pause;
-		var objectCanvasGameOver = Resources.Load ("Prefab/CanvasPause") as GameObject;
-		Instantiate(objectCanvasGameOver);
+		var canvasPause = Resources.Load ("Prefab/CanvasPause") as GameObject;
+		Instantiate(canvasPause);
 	}
 
 	//Handle point
@@ -232,7 +232,7 @@ public class GameControllerHex : MonoBehaviour {
 		// Progress is cleared first, so a relaunch never resumes a game that has ended.
 		SaveGameProgress (null);
 
-		string mLeaderboardHex = "";
+		string leaderboardId = "";
 		if(gameMode == GameController.GameMode.Bomb) {
 			if(pointsScored > gameData.bestScoredBombHex) {
 				gameData.bestScoredBombHex = pointsScored;
@@ -248,7 +248,7 @@ public class GameControllerHex : MonoBehaviour {
 		}
 
 		if (Social.localUser.authenticated) {
-			Social.ReportScore (pointsScored, mLeaderboardHex, (bool success) => {
+			Social.ReportScore (pointsScored, leaderboardId, (bool success) => {
 				if(success){
 					Debug.Log("Success");
 				};	
@@ -520,17 +520,17 @@ public class GameControllerHex : MonoBehaviour {
 	}
 	void RunAnimationAddMagicHat() {
 		panelNumHatAdd.gameObject.SetActive(true);
-		Color alpaColor = textNumHatAdd.color;
-		alpaColor.a = 1;
-		textNumHatAdd.color = alpaColor;
+		Color alphaColor = textNumHatAdd.color;
+		alphaColor.a = 1;
+		textNumHatAdd.color = alphaColor;
 		panelNumHatAdd.transform.localScale = Vector3.one;
 
 		// The panel starts at half size just above the score text and grows. After 0.9 s it flies
 		// to the hat and shrinks to zero over 0.7 s.
 		Rect rect = textPointsScored.GetComponent<RectTransform>().rect;
-		Vector3 vector3 = textPointsScored.transform.position;
-		vector3.y = vector3.y + rect.height * 0.6f;
-		panelNumHatAdd.transform.position = vector3;
+		Vector3 pointPanelHatAdd = textPointsScored.transform.position;
+		pointPanelHatAdd.y = pointPanelHatAdd.y + rect.height * 0.6f;
+		panelNumHatAdd.transform.position = pointPanelHatAdd;
 		panelNumHatAdd.transform.localScale = Vector3.one * 0.5f;
 
 		iTween.ScaleTo(panelNumHatAdd.gameObject, iTween.Hash("scale", Vector3.one, 

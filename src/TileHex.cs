@@ -73,15 +73,15 @@ public class TileHex : MonoBehaviour {
       ShowWarning();
     } else if (bombCount == 0) {
       GameControllerHex.gameState = GameController.GameState.GameOver;
-      GameObject BombWarning = bombObject.transform.Find("BombWarning").gameObject;
-      BombWarning.GetComponent<Animator>().SetBool("isExploded", true);
+      GameObject bombWarning = bombObject.transform.Find("BombWarning").gameObject;
+      bombWarning.GetComponent<Animator>().SetBool("isExploded", true);
     }
   }
 
   private void ShowWarning() {
     textBomb.color = Color.red;
-    GameObject BombWarning = bombObject.transform.Find("BombWarning").gameObject;
-    BombWarning.SetActive(true);
+    GameObject bombWarning = bombObject.transform.Find("BombWarning").gameObject;
+    bombWarning.SetActive(true);
   }
 
   void OnDestroy() {
