@@ -107,7 +107,7 @@ public class Block : MonoBehaviour {
         base.GetComponent<BoxCollider>().size = new Vector3(Mathf.Max(blockWidth, Board.tileWidth * 5), Mathf.Max(blockHeight, Board.tileWidth * 5), 0);
         return rotateDegree;
     }
-    public int getPointScrored()
+    public int getPointScored()
     {
         int ret = 0;
         for (int i = 0; i < matrix.GetLength(0); i++)

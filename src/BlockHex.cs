@@ -161,7 +161,7 @@ public class BlockHex : MonoBehaviour
         return tileCenter.transform.position;
     }
 
-    public int getPointScrored()
+    public int getPointScored()
     {
         return blockInfo.points.Length;
     }

@@ -283,7 +283,7 @@ public class Board : MonoBehaviour {
 		if (canFitInBoard) {
 			ClearHighlightedTiles();
 			Block blockObj = block.GetComponent<Block>();
-			pointScored += blockObj.getPointScrored();
+			pointScored += blockObj.getPointScored();
 			Vector2 topLeftIndex = GetTopLeftIndexOfBlock(block);
 
 			for(int i=0; i<blockObj.matrix.GetLength(0); i++) {
@@ -554,7 +554,7 @@ public class Board : MonoBehaviour {
 		highlightedTiles.Clear();
 	}
 
-	public void Explose() {
+	public void Explode() {
 		AudioManager.PlaySound(AudioManager.Instance().bombExploded);
 		GameController.sharedGameController.bombCanvas.gameObject.SetActive(false);
 		iTween.ShakePosition(gameObject, iTween.Hash("amount", new Vector3(1, 1), "time", 1.5f, "onComplete", "GameOverByBombExplode", "onCompleteTarget", gameObject));

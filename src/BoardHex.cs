@@ -206,7 +206,7 @@ public class BoardHex : MonoBehaviour {
     if (canFitInBoard) {
       ClearHighlightedTiles();
       BlockHex blockObj = block.GetComponent<BlockHex>();
-      point += blockObj.getPointScrored();
+      point += blockObj.getPointScored();
       Hex hexCenter = GetCenterHexOfBlock(block);
       int N2 = blockObj.blockInfo.N;
       foreach (Hex h in blockObj.blockInfo.points) {
@@ -573,7 +573,7 @@ public class BoardHex : MonoBehaviour {
   }
 
   // for bomb mode
-  public void Explose() {
+  public void Explode() {
     AudioManager.PlaySound(AudioManager.Instance().bombExploded);
     iTween.ShakePosition(gameObject, iTween.Hash ("amount", new Vector3(1,1), "time", 1.5f, "onComplete", "GameOverByBombExplode", "onCompleteTarget", gameObject));
   }

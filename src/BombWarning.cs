@@ -13,9 +13,9 @@ public class BombWarning : MonoBehaviour {
 
 	public void didExploded() {
 		if (GameData.getSharedGamedata().isHex) {
-			GameControllerHex.sharedGameController.board.GetComponent<BoardHex>().Explose();
+			GameControllerHex.sharedGameController.board.GetComponent<BoardHex>().Explode();
 		} else {
-			GameController.sharedGameController.board.GetComponent<Board>().Explose();
+			GameController.sharedGameController.board.GetComponent<Board>().Explode();
 		}
 	}
 }

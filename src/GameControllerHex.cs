@@ -568,7 +568,7 @@ public class GameControllerHex : MonoBehaviour {
 	/// <summary>
 	/// Only refreshes the hint block and does not end the game.
 	/// </summary>
-	public void CheckGameOVer() {
+	public void CheckGameOver() {
 		blockHint = board.GetComponent<BoardHex>().CheckGameOver();
 	}
 
