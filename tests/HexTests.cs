@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The hex board's jobs, driven through the scene that the game's start builds.</summary>
+/// <summary>Play on the hex board, driven through the scene that the game's start builds.</summary>
 public class HexTests : GameTest
 {
     static Hex H(int q, int r) => new Hex(q, r, -q - r);

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The hex rules under both boards' jobs: placing by pixel, lines and turning.</summary>
+/// <summary>The hex rules that the hex board's play rests on: placing by pixel, lines and turning.</summary>
 public class RulesTests
 {
     [Fact]

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The square board's jobs, driven through the scene that the game's start builds.</summary>
+/// <summary>Play on the square board, driven through the scene that the game's start builds.</summary>
 public class SquareTests : GameTest
 {
     /// <summary>A render matrix [x, y] from rows drawn top to bottom ('#' a tile).</summary>
